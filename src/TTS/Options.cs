@@ -8,23 +8,13 @@ namespace TTS
         [Option('i', "input", Required = false, HelpText = "The text to speak. Use \" around the text, e.g. \"Hello World\"")]
         public string TextInput { get; set; }
 
-        [Option('v', "verbose", DefaultValue = false, HelpText = "Prints all messages to standard output.")]
+        [Option('v', "verbose", Default = false, HelpText = "Prints all messages to standard output.")]
         public bool Verbose { get; set; }
 
-        [Option("list", DefaultValue = false, HelpText = "List all installed voices")]
+        [Option("list", Default = false, HelpText = "List all installed voices")]
         public bool ListVersions { get; set; }
 
-        [Option("voice", Required = false, DefaultValue = "", HelpText = "The name of the voice to use (use --list to get the names)")]
+        [Option("voice", Required = false, Default = "", HelpText = "The name of the voice to use (use --list to get the names)")]
         public string Voice { get; set; }
-
-        [ParserState]
-        public IParserState LastParserState { get; set; }
-
-        [HelpOption]
-        public string GetUsage()
-        {
-            return HelpText.AutoBuild(this,
-                (HelpText current) => HelpText.DefaultParsingErrorsHandler(this, current), false);
-        }
     }
 }

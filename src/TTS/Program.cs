@@ -13,7 +13,7 @@ namespace TTS
         {
             string text = string.Empty;
             var options = new Options();
-            if (Parser.Default.ParseArguments(args, options))
+            if (Parser.Default.ParseArguments(() => options, args).Tag == ParserResultType.Parsed)
             {
                 // Values are available here
                 synth = InititializeTTS();
