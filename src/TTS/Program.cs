@@ -16,7 +16,7 @@ namespace TTS
             if (Parser.Default.ParseArguments(() => options, args).Tag == ParserResultType.Parsed)
             {
                 // Values are available here
-                synth = InititializeTTS();
+                synth = InitializeTTS();
                 if (options.Verbose)
                 {
                     verbose = true;
@@ -96,7 +96,7 @@ namespace TTS
             return 0;
         }
 
-        static SpeechSynthesizer InititializeTTS()
+        static SpeechSynthesizer InitializeTTS()
         {
             var synth = new SpeechSynthesizer();
             synth.SetOutputToDefaultAudioDevice();
