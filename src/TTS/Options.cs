@@ -12,7 +12,7 @@ namespace TTS
         public bool Verbose { get; set; }
 
         [Option("list", Default = false, HelpText = "List all installed voices")]
-        public bool ListVersions { get; set; }
+        public bool ListVoices { get; set; }
 
         [Option("voice", Required = false, Default = "", HelpText = "The name of the voice to use (use --list to get the names)")]
         public string Voice { get; set; }

@@ -22,7 +22,7 @@ namespace TTS
                     verbose = true;
                 }
 
-                if (options.ListVersions)
+                if (options.ListVoices)
                 {
                     var voices = synth.GetInstalledVoices();
                     if (voices == null || voices.Count == 0)
